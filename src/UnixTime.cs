@@ -21,7 +21,7 @@ public static class UnixTime
     /// <param name="unit">seconds or milliseconds
     /// Default: seconds</param>
     /// <returns>Unix timestamp representing the given date</returns>
-    public static long FromDate(DateTime date, UnixTime.Unit unit = UnixTime.Unit.SECONDS)
+    public static long FromDate(DateTime date, Unit unit = Unit.SECONDS)
     {
         // Local and Unspecified dates are both treated as local time and shifted to UTC first, so
         // the subtraction from the UTC epoch is correct.
@@ -46,7 +46,7 @@ public static class UnixTime
     /// <param name="unit">seconds or milliseconds
     ///     Default: seconds</param>
     /// <returns>Date representing the given unix timestamp</returns>
-    public static DateTime ToDate(long timestamp, DateTimeKind kind, UnixTime.Unit unit = UnixTime.Unit.SECONDS)
+    public static DateTime ToDate(long timestamp, DateTimeKind kind, Unit unit = Unit.SECONDS)
     {
         DateTime result = Epoch(DateTimeKind.Utc);
         // Zero and negative timestamps are skipped and yield the epoch itself, matching the clamp
@@ -70,7 +70,7 @@ public static class UnixTime
     /// <param name="unit">seconds or milliseconds
     ///     Default: seconds</param>
     /// <returns>Unix timestamp of the current time</returns>
-    public static long Now(UnixTime.Unit unit = UnixTime.Unit.SECONDS)
+    public static long Now(Unit unit = Unit.SECONDS)
     {
         return FromDate(DateTime.UtcNow, unit);
     }
@@ -92,7 +92,7 @@ public static class UnixTime
     /// <param name="unit">seconds or milliseconds
     ///     Default: seconds</param>
     /// <returns>Nullable value of elapsed time</returns>
-    public static long? OptionalAge(long? time, UnixTime.Unit unit = UnixTime.Unit.SECONDS)
+    public static long? OptionalAge(long? time, Unit unit = Unit.SECONDS)
     {
         // A negative time counts as missing. A lifted comparison with null is false, so the null
         // check still catches it after the first test.
@@ -117,7 +117,7 @@ public static class UnixTime
     /// <param name="unit">seconds or milliseconds
     ///     Default: seconds</param>
     /// <returns>Value of elapsed time</returns>
-    public static long Age(long time, UnixTime.Unit unit = UnixTime.Unit.SECONDS)
+    public static long Age(long time, Unit unit = Unit.SECONDS)
     {
         // Unlike OptionalAge, a negative time gives 0 here, because the return type cannot carry
         // null.
@@ -139,7 +139,7 @@ public static class UnixTime
     /// <param name="unit">seconds or milliseconds
     ///     Default: seconds</param>
     /// <returns>Nullable value of remaining time</returns>
-    public static long? OptionalRemaining(long? time, UnixTime.Unit unit = UnixTime.Unit.SECONDS)
+    public static long? OptionalRemaining(long? time, Unit unit = Unit.SECONDS)
     {
         if (time == null || time < 0)
         {
@@ -160,7 +160,7 @@ public static class UnixTime
     ///     Default: seconds</param>
     /// <param name="allowNegative">Return a negative value when the time has passed</param>
     /// <returns>Value of remaining time</returns>
-    public static long Remaining(long time, UnixTime.Unit unit = UnixTime.Unit.SECONDS, bool allowNegative = false)
+    public static long Remaining(long time, Unit unit = Unit.SECONDS, bool allowNegative = false)
     {
         if (time < 0)
         {
